@@ -56,17 +56,19 @@ namespace Ixvera.IFace.Persisti
           mConnection.Free(data);
         break;
       }
-        // The request buffer is not freed in this case.
         case FunctionID.SERVERSESSION_UNREGISTER_CLIENT:
         {
+          mConnection.Free(data);
+
           mInstance.UnregisterClient();
 
           toSend = mConnection.Allocate(0);
         break;
       }
-        // The request buffer is not freed in this case.
         case FunctionID.SERVERSESSION_GET_ROOT:
         {
+          mConnection.Free(data);
+
           IResource retVal = mInstance.GetRoot();
 
           int messageSize =  0;
