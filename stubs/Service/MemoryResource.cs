@@ -157,9 +157,7 @@ namespace Ixvera.IFace.Persisti.Service
           return child;
         }
         child = new MemoryResource(mStore, id, properties);
-        child.mParent = this;
-        mChildren.Add(child);
-        path = child.Path();
+        path = Attach(child);
       }
       success = true;
       NotifyResource(ResourceNotifyType.Added, child, path);
@@ -180,9 +178,7 @@ namespace Ixvera.IFace.Persisti.Service
         {
           return false;
         }
-        child.mParent = this;
-        mChildren.Add(child);
-        path = child.Path();
+        path = Attach(child);
       }
       NotifyResource(ResourceNotifyType.Added, child, path);
       return true;
@@ -261,6 +257,16 @@ namespace Ixvera.IFace.Persisti.Service
       {
         NotifyResource(ResourceNotifyType.Removed, children[i], paths[i]);
       }
+    }
+
+    /// <summary>
+    /// Returns the path the child gets.
+    /// </summary>
+    private string Attach(MemoryResource child)
+    {
+      child.mParent = this;
+      mChildren.Add(child);
+      return child.Path();
     }
 
     /// <summary>
@@ -480,11 +486,16 @@ namespace Ixvera.IFace.Persisti.Service
       return GetValue(id, false, out success);
     }
 
+    private static int? ParseInt(string value)
+    {
+      int number;
+      return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) ? number : null;
+    }
+
     public int GetIntAttribute(int id)
     {
       bool success;
-      int value;
-      return int.TryParse(GetValue(id, true, out success), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
+      return ParseInt(GetValue(id, true, out success)) ?? 0;
     }
 
     public bool GetBooleanAttribute(int id)
@@ -743,11 +754,7 @@ namespace Ixvera.IFace.Persisti.Service
         data.StrValue = Value(id, true);
         data.ResourcePath = Path();
       }
-      int intValue;
-      if (int.TryParse(data.StrValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out intValue))
-      {
-        data.IntValue = intValue;
-      }
+      data.IntValue = ParseInt(data.StrValue);
       data.Id = id;
       data.UniqueId = mUniqueId;
       data.DeprecatedUpdateUsage = deprecatedUpdateUsage;
