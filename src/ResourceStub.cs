@@ -420,21 +420,21 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       ch.Free(data);
 
       // Retrieve operation parameters from stream end.      
-      bool attributeChildResourceByPathSuccess;
+      bool childResourceByAttributeValueSuccess;
       
-      IResource attributeChildResourceByPath = mInstance.GetChildResourceByAttributeValue(attributeIdAtt, attributeValueAtt, out attributeChildResourceByPathSuccess);
+      IResource childResourceByAttributeValue = mInstance.GetChildResourceByAttributeValue(attributeIdAtt, attributeValueAtt, out childResourceByAttributeValueSuccess);
       
 
-      int attributeChildResourceByPathSize = 0;
-      attributeChildResourceByPathSize += ResourceMarshaller.SizeOf(attributeChildResourceByPath);
-      attributeChildResourceByPathSize += BoolMarshaller.SizeOf(attributeChildResourceByPathSuccess);
+      int childResourceByAttributeValueSize = 0;
+      childResourceByAttributeValueSize += ResourceMarshaller.SizeOf(childResourceByAttributeValue);
+      childResourceByAttributeValueSize += BoolMarshaller.SizeOf(childResourceByAttributeValueSuccess);
 
       // Allocate output stream.
-      ret = ch.Allocate(attributeChildResourceByPathSize);
+      ret = ch.Allocate(childResourceByAttributeValueSize);
 
       // Marshall output stream.
-      ResourceMarshaller.Encode(ret.Writer, attributeChildResourceByPath, ch);
-      BoolMarshaller.Encode(ret.Writer, attributeChildResourceByPathSuccess, ch);
+      ResourceMarshaller.Encode(ret.Writer, childResourceByAttributeValue, ch);
+      BoolMarshaller.Encode(ret.Writer, childResourceByAttributeValueSuccess, ch);
       break;
     
     
@@ -447,21 +447,21 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       ch.Free(data);
 
       // Retrieve operation parameters from stream end.      
-      bool attributeChildResourceByPathUnSuccess;
+      bool childResourceByUnconvertedAttributeValueSuccess;
       
-      IResource attributeChildResourceByPathUn = mInstance.GetChildResourceByUnconvertedAttributeValue(attributeIdAttUn, attributeValueAttUn, out attributeChildResourceByPathUnSuccess);
+      IResource childResourceByUnconvertedAttributeValue = mInstance.GetChildResourceByUnconvertedAttributeValue(attributeIdAttUn, attributeValueAttUn, out childResourceByUnconvertedAttributeValueSuccess);
       
 
-      int attributeChildResourceByPathUnSize = 0;
-      attributeChildResourceByPathUnSize += ResourceMarshaller.SizeOf(attributeChildResourceByPathUn);
-      attributeChildResourceByPathUnSize += BoolMarshaller.SizeOf(attributeChildResourceByPathUnSuccess);
+      int childResourceByUnconvertedAttributeValueSize = 0;
+      childResourceByUnconvertedAttributeValueSize += ResourceMarshaller.SizeOf(childResourceByUnconvertedAttributeValue);
+      childResourceByUnconvertedAttributeValueSize += BoolMarshaller.SizeOf(childResourceByUnconvertedAttributeValueSuccess);
 
       // Allocate output stream.
-      ret = ch.Allocate(attributeChildResourceByPathUnSize);
+      ret = ch.Allocate(childResourceByUnconvertedAttributeValueSize);
 
       // Marshall output stream.
-      ResourceMarshaller.Encode(ret.Writer, attributeChildResourceByPathUn, ch);
-      BoolMarshaller.Encode(ret.Writer, attributeChildResourceByPathUnSuccess, ch);
+      ResourceMarshaller.Encode(ret.Writer, childResourceByUnconvertedAttributeValue, ch);
+      BoolMarshaller.Encode(ret.Writer, childResourceByUnconvertedAttributeValueSuccess, ch);
       break;
     
     
@@ -1055,14 +1055,14 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
     
     case FunctionID.RESOURCE_GET_ALL_ATTRIBUTES:
       
-      // Chooses whether secret attributes are included in the returned list.
-      bool includeSecretInList = BoolMarshaller.Decode(data.Reader, ch);
+      // Chooses whether the returned values are converted.
+      bool convert = BoolMarshaller.Decode(data.Reader, ch);
 
       ch.Free(data);
 
       // Retrieve operation parameters from stream end.
       
-      List<AttributeItem> allAttributes = mInstance.GetAllAttributes(includeSecretInList);
+      List<AttributeItem> allAttributes = mInstance.GetAllAttributes(convert);
 
       
       int allAttributesSize = 0;
