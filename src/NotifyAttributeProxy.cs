@@ -37,7 +37,7 @@ namespace Ixvera.IFace.Persisti {
                     ReleaseReferences();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // Swallow exception as dus disposes might already be released (test)
             }

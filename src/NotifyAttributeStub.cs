@@ -47,7 +47,7 @@ namespace Ixvera.IFace.Persisti
         {
             ByteStream output = null;
             // The module byte is read and not checked.
-            var moduleIdnumber = ByteMarshaller.Decode(data.Reader, ch);
+            ByteMarshaller.Decode(data.Reader, ch);
             var methodIdnumber = IntMarshaller.Decode(data.Reader, ch);
             FunctionID methodId=(FunctionID)methodIdnumber;
             switch (methodId)
@@ -80,9 +80,8 @@ namespace Ixvera.IFace.Persisti
                     mInstance.AttributeChanged(d);
 
                     // --- Marshal the return value, out params, and inOut params. ---
-                    int sz = 0;
                     // The reply is empty, because the call has no result.
-                    output = ch.Allocate(sz);
+                    output = ch.Allocate(0);
                 }
                 break;
 		

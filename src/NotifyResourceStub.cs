@@ -45,7 +45,7 @@ namespace Ixvera.IFace.Persisti
             ByteStream output = null;
             // The module id is read only to advance past it. It is not checked against this
             // module.
-            var moduleIdnumber = ByteMarshaller.Decode(data.Reader, ch);
+            ByteMarshaller.Decode(data.Reader, ch);
             var methodIdnumber = IntMarshaller.Decode(data.Reader, ch);
             FunctionID methodId=(FunctionID)methodIdnumber;
             switch (methodId)
@@ -82,10 +82,9 @@ namespace Ixvera.IFace.Persisti
                     mInstance.ResourceChanged(d);
 
                     // --- Marshal the return value, out params, and inOut params. ---
-                    int sz = 0;
                     // The reply is empty because the call returns nothing, but a buffer is still
                     // needed to complete the round trip.
-                    output = ch.Allocate(sz);
+                    output = ch.Allocate(0);
                 }
                 break;
 		

@@ -34,7 +34,7 @@ namespace Ixvera.IFace.Persisti
       ByteStream toSend = null;
       // The stub id was already read by the caller; the rest of the header starts here with module
       // and method id.
-      byte moduleId = ByteMarshaller.Decode(data.Reader, ch);
+      ByteMarshaller.Decode(data.Reader, ch);
       int methodId = IntMarshaller.Decode(data.Reader, ch);
       FunctionID fid = (FunctionID)methodId;
       

@@ -297,8 +297,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       // send completes.
       mInstance.RemoveAllChildResources();
 
-      int removeAllChildResourcesSize = 0;
-      ret = ch.Allocate(removeAllChildResourcesSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -538,8 +537,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.TriggerResourceUpdatedNotification();
 
-      int triggerResourceUpdatedNotificationSize = 0;
-      ret = ch.Allocate(triggerResourceUpdatedNotificationSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -554,8 +552,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.SubscribeAttributeChanged(attributeClient);
 
-      int subscribeAttributeChangedSize = 0;
-      ret = ch.Allocate(subscribeAttributeChangedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -570,8 +567,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.UnsubscribeAttributeChanged(attributeClient2);
 
-      int unsubscribeAttributeChangedSize = 0;
-      ret = ch.Allocate(unsubscribeAttributeChangedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -584,8 +580,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.SubscribeResourceAdded(resourceClient);
 
-      int subscribeResourceAddedSize = 0;
-      ret = ch.Allocate(subscribeResourceAddedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -598,8 +593,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.UnsubscribeResourceAdded(resourceClient2);
 
-      int unsubscribeResourceAddedSize = 0;
-      ret = ch.Allocate(unsubscribeResourceAddedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -612,8 +606,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.SubscribeResourceRemoved(resourceClient3);
 
-      int subscribeResourceRemovedSize = 0;
-      ret = ch.Allocate(subscribeResourceRemovedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -626,8 +619,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.UnsubscribeResourceRemoved(resourceClient4);
 
-      int unsubscribeResourceRemovedSize = 0;
-      ret = ch.Allocate(unsubscribeResourceRemovedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -640,8 +632,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.SubscribeResourceReplaced(resourceClient5);
 
-      int subscribeResourceReplacedSize = 0;
-      ret = ch.Allocate(subscribeResourceReplacedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -654,8 +645,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.UnsubscribeResourceReplaced(resourceClient6);
 
-      int unsubscribeResourceReplacedSize = 0;
-      ret = ch.Allocate(unsubscribeResourceReplacedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -668,8 +658,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.SubscribeResourceUpdated(resourceClient7);
 
-      int subscribeResourceUpdatedSize = 0;
-      ret = ch.Allocate(subscribeResourceUpdatedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -682,8 +671,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.UnsubscribeResourceUpdated(resourceClient8);
 
-      int unsubscribeResourceUpdatedSize = 0;
-      ret = ch.Allocate(unsubscribeResourceUpdatedSize);
+      ret = ch.Allocate(0);
       break;
     
     
@@ -1171,8 +1159,7 @@ public ByteStream Receive(ByteStream data, ConnectionHandler ch)
       
       mInstance.DeprecatedForceAttributeChangedForEngineInformationOnly(forcedAttributeId);
 
-      int deprecatedForceAttributeChangedForEngineInformationOnlySize = 0;
-      ret = ch.Allocate(deprecatedForceAttributeChangedForEngineInformationOnlySize);
+      ret = ch.Allocate(0);
       break;
     
     

@@ -47,7 +47,7 @@ namespace Ixvera.IFace.Persisti
         {
             ByteStream output = null;
             // Read only to advance the stream.
-            var moduleIdnumber = ByteMarshaller.Decode(data.Reader, ch);
+            ByteMarshaller.Decode(data.Reader, ch);
             var methodIdnumber = IntMarshaller.Decode(data.Reader, ch);
             FunctionID methodId=(FunctionID)methodIdnumber;
             switch (methodId)
@@ -80,9 +80,8 @@ namespace Ixvera.IFace.Persisti
                     mInstance.BackupCreated(success);
 
                     // --- Marshal the return value, out params, and inOut params. ---
-                    int sz = 0;
                     // Empty reply, so the caller's blocking Send can return.
-                    output = ch.Allocate(sz);
+                    output = ch.Allocate(0);
                 }
                 break;
 		

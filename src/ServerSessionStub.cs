@@ -31,7 +31,7 @@ namespace Ixvera.IFace.Persisti
       ByteStream toSend = null;
       // The stub id was already read by the caller; the rest of the header starts here with module
       // and method id.
-      byte moduleId = ByteMarshaller.Decode(data.Reader, mConnection);
+      ByteMarshaller.Decode(data.Reader, mConnection);
       int methodId = IntMarshaller.Decode(data.Reader, mConnection);
       FunctionID fid = (FunctionID)methodId;
       
