@@ -6,7 +6,7 @@ using Xunit;
 namespace Persisti.Tests
 {
   /// <summary>
-  /// Reading and writing attributes by id, by path and many at once (J6 to J8).
+  /// Reading and writing attributes by id, by path and many at once.
   /// </summary>
   public class AttributeTests : IDisposable
   {

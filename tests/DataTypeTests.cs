@@ -7,7 +7,7 @@ using Xunit;
 namespace Persisti.Tests
 {
   /// <summary>
-  /// The public data types and their marshallers (J13).
+  /// The public data types and their marshallers.
   /// </summary>
   public class DataTypeTests
   {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Persisti.Tests
 {
   /// <summary>
-  /// Call-backs from the service to the client: notifications and backup (J9 to J11).
+  /// Call-backs from the service to the client: notifications and backup.
   /// </summary>
   public class NotificationTests : IDisposable
   {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Persisti.Tests
 {
   /// <summary>
-  /// Proxies send the references they stand for, and the stub is dropped at zero (J12).
+  /// Proxies send the references they stand for, and the stub is dropped at zero.
   /// </summary>
   public class ReferenceTests : IDisposable
   {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Persisti.Tests
 {
   /// <summary>
-  /// Finding, building and walking resources (J3 to J5) through the client's proxies.
+  /// Finding, building and walking resources through the client's proxies.
   /// </summary>
   public class TreeTests : System.IDisposable
   {
